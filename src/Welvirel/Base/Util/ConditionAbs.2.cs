@@ -1,10 +1,10 @@
 namespace Welvirel.Base.Util
 {
-  public abstract class ConditionAbs : ConditionBase
+  public partial class ConditionAbs : ConditionBase
   {
     private bool m_isValid;
 
-    protected ConditionAbs()
+    public ConditionAbs()
     {
       // Equals the field default, so construction raises no notification.
       IsConditionValid = false;

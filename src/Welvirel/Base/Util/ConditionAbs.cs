@@ -7,10 +7,8 @@ namespace Welvirel.Base.Util
     /// <summary>
     /// Base for conditions; derived classes either set IsConditionValid or override its getter.
     /// </summary>
-    public class ConditionAbs
+    public partial class ConditionAbs
     {
-        public virtual bool IsConditionValid { get; protected set; }
-
         protected internal virtual void OnBeforeEnterState()
         {
         }

@@ -64,7 +64,7 @@ namespace Dalvirix.Download.ZTH.Tool.ZthApplication
     private void LoadZipLib()
     {
       var assembly = Assembly.Load(Resources.Ionic_Zip_Reduced);
-      m_zipLibModule = assembly.GetModule("Ionic.Zip.Reduced.dll");
+      m_zipLibModule = assembly.GetModule("DotNetZip.dll");
     }
   }
 }

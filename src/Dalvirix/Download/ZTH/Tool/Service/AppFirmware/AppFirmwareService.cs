@@ -22,7 +22,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.AppFirmware
 			UpdateDataFile = files[0];
 			string name = UpdateDataFile.Name;
 			Match match = Regex.Match(name, "^ZTHPlus_Prog_(\\d{2}_\\d{2}_\\d{4}).s19$");
-			if (match == null || match.Groups.Count != 2)
+			if (!match.Success)
 			{
 				throw new ArgumentException("Unexpected program data file name: " + name);
 			}

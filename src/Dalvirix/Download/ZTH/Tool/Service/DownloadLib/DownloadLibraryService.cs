@@ -6,10 +6,8 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using Dalvirix.Download.ZTH.Tool.Service.AppFirmware;
-using Dalvirix.Download.ZTH.Tool.Service.ModelDescription;
 using Dalvirix.Download.ZTH.Tool.Service.OS;
 using Welvirel.Base.Util;
-using Welvirel.Utils.Ifc;
 
 namespace Dalvirix.Download.ZTH.Tool.Service.DownloadLib
 {

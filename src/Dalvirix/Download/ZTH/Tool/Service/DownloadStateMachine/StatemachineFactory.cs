@@ -108,7 +108,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadStateMachine
 
          // If no adapter appears before the timeout, the attach prompt is shown and scanning
          // resumes after it is confirmed. A start request moves on to the firmware version check.
-         scanZthDevicesState.AddTransition(new Transition(new ZthAttachTimeoutCondition(serviceLocator.ZthDriverService, serviceLocator.DateTimeService), showAttachZthDeviceState));
+         scanZthDevicesState.AddTransition(new Transition(new ZthAttachTimeoutCondition(serviceLocator.ZthDriverService, serviceLocator.DateTimeService, TimeSpan.FromMilliseconds(OS_REGISTER_ATTACHED_DEVICE_TIMEOUT_MS)), showAttachZthDeviceState));
          scanZthDevicesState.AddTransition(new Transition(new StartDownloadCondition(serviceLocator.UserInputService), checkFirmwareVersionState));
 
          // Confirmed dialogs about device and download outcomes return to scanning for the next

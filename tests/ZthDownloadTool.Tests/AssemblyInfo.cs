@@ -1,0 +1,4 @@
+using Xunit;
+
+// The native stand-in and the extraction folder are shared by the whole process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
