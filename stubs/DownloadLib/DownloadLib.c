@@ -69,9 +69,9 @@ static void read_firmware_info(FILE *port, FirmwareInfo *info)
 {
     uint8_t bytes[FIRMWARE_INFO_SIZE];
     memset(bytes, 0xFF, sizeof(bytes));
-    if (port != NULL && fseek(port, 0, SEEK_SET) == 0 && fread(bytes, 1, sizeof(bytes), port) == 0)
+    if (port != NULL && fseek(port, 0, SEEK_SET) == 0)
     {
-        memset(bytes, 0xFF, sizeof(bytes));
+        fread(bytes, 1, sizeof(bytes), port);
     }
     info->productId = bytes[0];
     info->mainVersion = bytes[1];

@@ -70,7 +70,8 @@ namespace ZthDownloadTool.Tests
                 rig.RunUntil("ShowDownloadEndedState");
 
                 Assert.Equal(DialogId.ShowDownloadEndedWithExpectedApplicationProgrammed, rig.Dialogs.Shown.Last());
-                Assert.Equal(FirmwareImage(rig), File.ReadAllBytes(rig.DevicePath(PORT)).Take(FirmwareImage(rig).Length));
+                byte[] firmware = FirmwareImage(rig);
+                Assert.Equal(firmware, File.ReadAllBytes(rig.DevicePath(PORT)).Take(firmware.Length));
                 var process = rig.Locator.DownloadProcessService;
                 Assert.Equal(1.0, process.DownloadProgress);
                 Assert.False(process.IsDownloadInProgress);
