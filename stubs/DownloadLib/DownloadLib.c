@@ -40,7 +40,6 @@ typedef struct { uint8_t productId; uint8_t mainVersion; uint8_t subVersion; uin
 
 static char g_deviceDir[4096];
 static DownloadSettings g_downloadSettings;
-static MpSettings g_mpSettings;
 static DownloadStateInfo g_state;
 static uint8_t *g_image;
 static uint32_t g_imageSize;
@@ -230,9 +229,10 @@ void setDownloadSettings(const DownloadSettings *pDownloadSettings)
     g_downloadSettings = *pDownloadSettings;
 }
 
+/* The MP settings address only the cold start command, which the stand-in device needs no port for. */
 void setMpSettings(const MpSettings *pMpSettings)
 {
-    g_mpSettings = *pMpSettings;
+    (void)pMpSettings;
 }
 
 void startDownload(void)
