@@ -6,7 +6,8 @@
  * The device: the port named in the settings is the file of that name in the folder of the target
  * settings file given to initLib. Its bytes are the device's application flash; offset 0 is the
  * lowest address of the S-record data, where the firmware info (product id, main version, sub
- * version, little-endian build number) lies. A missing file is a port that cannot be opened.
+ * version, little-endian build number) lies. A missing file is a port that cannot be opened. The
+ * device's bootloader talks at DEVICE_BAUD_RATE only: at any other rate it never answers the sync.
  */
 #include <stdint.h>
 #include <stdio.h>
@@ -18,10 +19,11 @@
 #define FIRMWARE_INFO_SIZE 5u
 #define PORT_NAME_SIZE 8
 #define PRODUCT_ID_ERASED 0xFFu
+#define DEVICE_BAUD_RATE 115200u
 
 enum { CONVERT_SUCCESSFUL = 0, CONVERT_FAILED = 1 };
 enum { RESET_MANUAL_POWER_ON = 0, RESET_MP_COLDSTART = 1 };
-enum { ERROR_NONE = 0, ERROR_OPEN_COM_PORT = 1, ERROR_PROGRAM_DATA_CMD_MAX_RESEND = 11, ERROR_FLASH_SIZE_TO_SMALL = 13,
+enum { ERROR_NONE = 0, ERROR_OPEN_COM_PORT = 1, ERROR_SYNC_CMD_TIMEOUT = 3, ERROR_PROGRAM_DATA_CMD_MAX_RESEND = 11, ERROR_FLASH_SIZE_TO_SMALL = 13,
        ERROR_TARGET_DEVICE_MISMATCH = 14, ERROR_NO_SREC_DATA_AVAILABLE = 15, ERROR_DOWNLOAD_ABORTED = 17 };
 enum { STATE_IDLE, STATE_SEND_MP_COLDSTART_CMD, STATE_SEND_SYNC_CMD, STATE_SEND_BOOTOADER_VERSION_CMD,
        STATE_SEND_TARGET_FLASH_INFO_CMD, STATE_IS_SYNCHRONIZED, STATE_SEND_CLEAR_APP_HEADER_CMD,
@@ -268,8 +270,15 @@ void runDownload(void)
     uint32_t offset, length;
     switch (g_state.currentDownloadState)
     {
-    case STATE_SEND_MP_COLDSTART_CMD:
     case STATE_SEND_SYNC_CMD:
+        if (g_downloadSettings.uartBaudRate != DEVICE_BAUD_RATE)
+        {
+            fail(ERROR_SYNC_CMD_TIMEOUT);
+            break;
+        }
+        g_state.currentDownloadState++;
+        break;
+    case STATE_SEND_MP_COLDSTART_CMD:
     case STATE_SEND_BOOTOADER_VERSION_CMD:
     case STATE_IS_SYNCHRONIZED:
         g_state.currentDownloadState++;

@@ -64,6 +64,7 @@ namespace Dalvirix.Download.ZTH.Tool.View
 
       private void OnMainFormClosed(object sender, EventArgs e)
       {
+         DownloadApiAccess.DownloadExceptionEvent -= this.OnDownloadLibException;
          this.m_application.Dispose();
       }
 

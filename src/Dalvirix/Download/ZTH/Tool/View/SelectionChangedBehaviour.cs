@@ -19,6 +19,7 @@ namespace Dalvirix.Download.ZTH.Tool.View
       var selector = (Selector)depObj;
       if(selector!=null)
       {
+        selector.SelectionChanged -= SelectionChanged;
         selector.SelectionChanged += SelectionChanged;
       }
     }

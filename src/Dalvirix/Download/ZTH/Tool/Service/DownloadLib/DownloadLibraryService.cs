@@ -301,7 +301,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadLib
             // MP settings are applied before the download options, both from the same port name.
             // Only the result of SetDownloadOptions is returned.
             SetMPSettings(comPortName);
-            DownloadApiNativeMethods.DownloadSettings downloadSettings = DownloadApiNativeMethods.DownloadSettings.CreateUartSettings(DownloadApiNativeMethods.RESET_TYPE.RESET_MP_COLDSTART, comPortName, 115500, true);
+            DownloadApiNativeMethods.DownloadSettings downloadSettings = DownloadApiNativeMethods.DownloadSettings.CreateUartSettings(DownloadApiNativeMethods.RESET_TYPE.RESET_MP_COLDSTART, comPortName, 115200, true);
             return DownloadApiAccess.SetDownloadOptions(downloadSettings);
         }
 

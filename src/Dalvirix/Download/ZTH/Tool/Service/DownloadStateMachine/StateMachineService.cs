@@ -29,6 +29,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadStateMachine
         {
             if (disposing)
             {
+                m_timer.Stop();
                 m_factory.Dispose();
                 GC.SuppressFinalize(this);
             }

@@ -283,15 +283,18 @@ namespace Dalvirix.Download.ZTH.Tool.Service.ZthDriver
                 {
                     // WMI query over all Plug and Play devices. The LIKE pattern matches the text
                     // anywhere in the caption.
-                    var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT Caption FROM Win32_PnPEntity WHERE Caption LIKE '%DALVIRIX ZTH Serial Port%'");
+                    using var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT Caption FROM Win32_PnPEntity WHERE Caption LIKE '%DALVIRIX ZTH Serial Port%'");
+                    using ManagementObjectCollection queryResults = searcher.Get();
 
-                    foreach (ManagementObject queryObj in searcher.Get())
+                    foreach (ManagementObject queryObj in queryResults)
                     {
                         string caption = queryObj["Caption"] as string;
+                        queryObj.Dispose();
                         // Takes the port name in brackets at the end of the caption. For example,
-                        // "DALVIRIX ZTH Serial Port (COM12)" gives "COM12".
+                        // "DALVIRIX ZTH Serial Port (COM12)" gives "COM12"; a caption without one
+                        // gives no port.
                         Match m = Regex.Match(caption, @".*\((COM\d+)\)$");
-                        if (m.Groups.Count == 2)
+                        if (m.Success)
                         {
                             string portName = m.Groups[1].Value;
                             ports.Add(portName);

@@ -134,11 +134,18 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadState
                     // decrease current thread's priority
                     var originalThreadPriority = thread.Priority;
                     // Lowered so the WMI query competes less with other work. The priority is set
-                    // back below because the pool thread is reused for later work items.
+                    // back below, also when the scan throws, because the pool thread is reused for
+                    // later work items.
                     thread.Priority = ThreadPriority.BelowNormal;
-                    m_zthDriver.ScanAttachedDevices();
-                    // restore thread's priority to original one
-                    thread.Priority = originalThreadPriority;
+                    try
+                    {
+                        m_zthDriver.ScanAttachedDevices();
+                    }
+                    finally
+                    {
+                        // restore thread's priority to original one
+                        thread.Priority = originalThreadPriority;
+                    }
                 }
                 finally
                 {
