@@ -276,8 +276,7 @@ void runDownload(void)
             fail(ERROR_SYNC_CMD_TIMEOUT);
             break;
         }
-        g_state.currentDownloadState++;
-        break;
+        /* fall through: at the device's rate the sync is answered like the other steps */
     case STATE_SEND_MP_COLDSTART_CMD:
     case STATE_SEND_BOOTOADER_VERSION_CMD:
     case STATE_IS_SYNCHRONIZED:
