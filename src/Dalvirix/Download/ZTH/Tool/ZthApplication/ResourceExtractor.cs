@@ -24,19 +24,19 @@ namespace Dalvirix.Download.ZTH.Tool.ZthApplication
       ZTHTempPath = CreateNewTempPath();
     }
 
-    public void ExtractZipResource(byte[] resource, string extractedResouceName, DirectoryInfo extractToFolder)
+    public void ExtractZipResource(byte[] resource, string zipFileName, DirectoryInfo extractToFolder)
     {
-      var sevenZPath = new FileInfo(ZTHTempPath.FullName + extractedResouceName);
-      if(sevenZPath.Exists)
+      var zipFilePath = new FileInfo(ZTHTempPath.FullName + zipFileName);
+      if(zipFilePath.Exists)
       {
-        sevenZPath.Delete();
+        zipFilePath.Delete();
       }
-      File.WriteAllBytes(sevenZPath.FullName, resource);
+      File.WriteAllBytes(zipFilePath.FullName, resource);
       // Resolved by reflection because the zip library is loaded from embedded bytes at run time.
       var zipFileClass = m_zipLibModule.GetType("Ionic.Zip.ZipFile", true, true);
 
-      object[] constArgs = { sevenZPath.FullName };
-      var zipFileInstance = zipFileClass.InvokeMember("Read", BindingFlags.InvokeMethod, Type.DefaultBinder, null, constArgs, CultureInfo.InvariantCulture);
+      object[] readArgs = { zipFilePath.FullName };
+      var zipFileInstance = zipFileClass.InvokeMember("Read", BindingFlags.InvokeMethod, Type.DefaultBinder, null, readArgs, CultureInfo.InvariantCulture);
       try
       {
         object[] extractArgs = { extractToFolder.FullName };

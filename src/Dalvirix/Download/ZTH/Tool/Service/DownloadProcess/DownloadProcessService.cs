@@ -8,7 +8,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadProcess
 	{
 		private DownloadLibraryServiceIfc m_downloadLibrary;
 
-		private bool m_isDonwloadInProgress;
+		private bool m_isDownloadInProgress;
 
 		private double m_downloadProgress;
 
@@ -16,13 +16,13 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadProcess
 		{
 			get
 			{
-				return m_isDonwloadInProgress;
+				return m_isDownloadInProgress;
 			}
 			set
 			{
-				if (m_isDonwloadInProgress != value)
+				if (m_isDownloadInProgress != value)
 				{
-					m_isDonwloadInProgress = value;
+					m_isDownloadInProgress = value;
 					PropertyChanged.RisePropertyChanged(this, "IsDownloadInProgress");
 				}
 			}

@@ -11,8 +11,8 @@ namespace Dalvirix.Download.ZTH.Tool.Service.OS
                 // Evaluated on every read; under UAC, a process that is not elevated is not in the
                 // Administrator role.
                 WindowsIdentity secIdentity = WindowsIdentity.GetCurrent();
-                WindowsPrincipal pricipal = new WindowsPrincipal(secIdentity);
-                bool hasAdministrativeRights = pricipal.IsInRole(WindowsBuiltInRole.Administrator);
+                WindowsPrincipal principal = new WindowsPrincipal(secIdentity);
+                bool hasAdministrativeRights = principal.IsInRole(WindowsBuiltInRole.Administrator);
 
                 return hasAdministrativeRights;
             }

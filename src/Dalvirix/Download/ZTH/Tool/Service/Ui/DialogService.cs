@@ -175,8 +175,8 @@ namespace Dalvirix.Download.ZTH.Tool.Service.Ui
             Version softwareUpdateVersion = m_appFirmwareService.UpdateVersion;
 
             newViewModel.DetailMessage0 = "Update Version: " + versionConverter.Convert(new Object[] { softwareUpdateVersion, m_downloadLibraryService }, null, null, CultureInfo.InvariantCulture);
-            Version DeviceVersion = m_downloadLibraryService.ApplicationFirmwareInfo;
-            newViewModel.DetailMessage1 = "Device Version: " + versionConverter.Convert(new Object[] { DeviceVersion, m_downloadLibraryService }, null, null, CultureInfo.InvariantCulture);
+            Version deviceVersion = m_downloadLibraryService.ApplicationFirmwareInfo;
+            newViewModel.DetailMessage1 = "Device Version: " + versionConverter.Convert(new Object[] { deviceVersion, m_downloadLibraryService }, null, null, CultureInfo.InvariantCulture);
             newViewModel.DialogConfirmCommand = new CloseDialogCommand(dialog);
         }
         /// <summary>

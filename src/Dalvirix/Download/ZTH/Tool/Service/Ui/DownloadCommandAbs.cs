@@ -13,7 +13,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.Ui
       public event EventHandler CommandExecuting;
       public event EventHandler CommandExecuted;
 
-      protected virtual void OnExecuteCommand(object paramter)
+      protected virtual void OnExecuteCommand(object parameter)
       {
       }
 

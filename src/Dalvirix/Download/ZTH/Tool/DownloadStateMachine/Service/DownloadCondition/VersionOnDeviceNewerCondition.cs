@@ -15,7 +15,7 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadCondit
         #region Member Variables
 
         private readonly DownloadLibraryServiceIfc m_downloadLib;
-        private readonly AppFirmwareServiceIfc m_appAppFirmware;
+        private readonly AppFirmwareServiceIfc m_appFirmware;
 
         #endregion
 
@@ -24,7 +24,7 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadCondit
         public VersionOnDeviceNewerCondition(DownloadLibraryServiceIfc downloadLib, AppFirmwareServiceIfc appFirmware)
         {
             m_downloadLib = downloadLib;
-            m_appAppFirmware = appFirmware;
+            m_appFirmware = appFirmware;
         }
 
         #endregion
@@ -42,7 +42,7 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadCondit
                 // library accepts. The device version must be strictly greater than the bundled
                 // update version; an equal version does not count as newer.
                 return m_downloadLib.IsValidApplicationVersion(currentFirmwareVersion) && 
-                       currentFirmwareVersion > m_appAppFirmware.UpdateVersion;
+                       currentFirmwareVersion > m_appFirmware.UpdateVersion;
             }
         }
 

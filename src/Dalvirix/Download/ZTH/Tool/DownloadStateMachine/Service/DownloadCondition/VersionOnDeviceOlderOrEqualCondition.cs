@@ -14,7 +14,7 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadCondit
         #region Member Variables
 
         private readonly DownloadLibraryServiceIfc m_downloadLib;
-        private readonly AppFirmwareServiceIfc m_appAppFirmware;
+        private readonly AppFirmwareServiceIfc m_appFirmware;
 
         #endregion
 
@@ -23,7 +23,7 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadCondit
         public VersionOnDeviceOlderOrEqualCondition(DownloadLibraryServiceIfc downloadLib, AppFirmwareServiceIfc appFirmware)
         {
             m_downloadLib = downloadLib;
-            m_appAppFirmware = appFirmware;
+            m_appFirmware = appFirmware;
         }
 
         #endregion
@@ -41,7 +41,7 @@ namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadCondit
                 var currentFirmwareVersion = m_downloadLib.ApplicationFirmwareInfo;
 
                 return m_downloadLib.IsValidApplicationVersion(currentFirmwareVersion) &&
-                       currentFirmwareVersion <= m_appAppFirmware.UpdateVersion;
+                       currentFirmwareVersion <= m_appFirmware.UpdateVersion;
             }
         }
 
