@@ -108,7 +108,7 @@ namespace Dalvirix.Download.ZTH.Tool.ZthApplication
         {
             // ZTHTempPath is joined by plain concatenation, so its FullName must end with a
             // separator; for example "C:\Temp\ZTH\" gives "C:\Temp\ZTH\DownloadLib".
-            get { return new DirectoryInfo(m_resourceExtractor.ZTHTempPath.FullName + "DownloadLib"); }
+            get { return new DirectoryInfo(m_resourceExtractor.ZTHTempPath.FullName + ResourceExtractor.DOWNLOAD_LIB_SUB_DIR); }
         }
 
         private DirectoryInfo ExtractedProgramDataDir
