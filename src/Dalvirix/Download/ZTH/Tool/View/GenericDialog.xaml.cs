@@ -27,8 +27,8 @@ namespace Dalvirix.Download.ZTH.Tool.View
 		public GenericDialog()
 		{
 			InitializeComponent();
-			base.Closed += OnClosed;
-			base.Loaded += OnLoaded;
+			Closed += OnClosed;
+			Loaded += OnLoaded;
 		}
 
 		private void OnClosed(object sender, EventArgs e)

@@ -104,7 +104,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadProcess
 			ushort nrOfSectorsAlreadyDownloaded = m_downloadLibrary.NrOfSectorsAlreadyDownloaded;
 			ushort nrOfSectorsToDownload = m_downloadLibrary.NrOfSectorsToDownload;
 			// A fraction from 0 to 1, for example 12 of 48 sectors gives 0.25.
-			DownloadProgress = (double)nrOfSectorsAlreadyDownloaded / (double)nrOfSectorsToDownload;
+			DownloadProgress = (double)nrOfSectorsAlreadyDownloaded / nrOfSectorsToDownload;
 		}
 	}
 }

@@ -260,7 +260,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.ZthDriver
 
                     // Updated only when the list actually changed; an empty list means no device
                     // is attached.
-                    IsZthAttached = m_zthPorts.Count > 0 ? true : false;
+                    IsZthAttached = m_zthPorts.Count > 0;
                 }
             }
         }

@@ -6,8 +6,6 @@ using Dalvirix.Download.ZTH.Tool.Service.Ui;
 using Dalvirix.Download.ZTH.Tool.Service.ZthDriver;
 using Welvirel.Base.Util;
 using Timer = System.Timers.Timer;
-using Ident = System.Diagnostics.CodeAnalysis.SuppressMessageAttribute;
-using IDisposable = System.IDisposable;
 
 namespace Dalvirix.Download.ZTH.Tool.DownloadStateMachine.Service.DownloadState
 {
