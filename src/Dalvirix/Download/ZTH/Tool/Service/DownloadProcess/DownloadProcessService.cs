@@ -101,10 +101,8 @@ namespace Dalvirix.Download.ZTH.Tool.Service.DownloadProcess
 				IsDownloadInProgress = false;
 				return;
 			}
-			ushort nrOfSectorsAlreadyDownloaded = m_downloadLibrary.NrOfSectorsAlreadyDownloaded;
-			ushort nrOfSectorsToDownload = m_downloadLibrary.NrOfSectorsToDownload;
 			// A fraction from 0 to 1, for example 12 of 48 sectors gives 0.25.
-			DownloadProgress = (double)nrOfSectorsAlreadyDownloaded / nrOfSectorsToDownload;
+			DownloadProgress = (double)m_downloadLibrary.NrOfSectorsAlreadyDownloaded / m_downloadLibrary.NrOfSectorsToDownload;
 		}
 	}
 }

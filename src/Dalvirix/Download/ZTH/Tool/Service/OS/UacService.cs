@@ -12,9 +12,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.OS
                 // Administrator role.
                 WindowsIdentity secIdentity = WindowsIdentity.GetCurrent();
                 WindowsPrincipal principal = new WindowsPrincipal(secIdentity);
-                bool hasAdministrativeRights = principal.IsInRole(WindowsBuiltInRole.Administrator);
-
-                return hasAdministrativeRights;
+                return principal.IsInRole(WindowsBuiltInRole.Administrator);
             }
         }
 

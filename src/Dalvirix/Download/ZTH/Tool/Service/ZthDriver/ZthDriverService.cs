@@ -311,8 +311,7 @@ namespace Dalvirix.Download.ZTH.Tool.Service.ZthDriver
             // never shares it with a running scan.
             m_syncContext.Post((state) =>
             {
-                List<string> l = state as List<string>;
-                this.ZthPorts = l;
+                this.ZthPorts = state as List<string>;
             }, ports);
         }
 
