@@ -38,7 +38,7 @@ namespace ZthDownloadTool.Tests
         {
             var extractor = new ResourceExtractor();
             ProgramDataDir = new DirectoryInfo(Path.Combine(extractor.ZTHTempPath.FullName, "ZTHPlus_ProgData"));
-            var downloadLibDir = new DirectoryInfo(Path.Combine(extractor.ZTHTempPath.FullName, "DownloadLib"));
+            var downloadLibDir = new DirectoryInfo(Path.Combine(extractor.ZTHTempPath.FullName, ResourceExtractor.DOWNLOAD_LIB_SUB_DIR));
             extractor.ExtractZipResource(Resources.ZTHPlus_Prog, "ZTHPlus_Prog.zip", ProgramDataDir);
             extractor.ExtractZipResource(Resources.DownloadLib, "DownloadLib.zip", downloadLibDir);
 
